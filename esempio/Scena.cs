@@ -36,7 +36,7 @@ public static class Scena {
 			Scatola (new GameObject ("pezzo"), new Vector3 (i % 2 * 4 - 2, 0, i / 2 * 4 - 2), Vector3.one, false, pezziEsplosi.transform).AddComponent<Rigidbody> ();
 		}
 		GameObject ostacolo = Scatola (Engine.Prefab ("ostacolo"), new Vector3 (0, 215, 0), new Vector3 (20, 430, 20));
-		Scatola (new GameObject ("sfioro") { tag = "Ostacolo" }, ostacolo.transform.position, new Vector3 (50, 430, 20), true, ostacolo.transform);
+		Scatola (new GameObject ("sfioro") { tag = "Ostacolo" }, ostacolo.transform.position, new Vector3 (50, 430, 40), true, ostacolo.transform);
 		GameObject massopasso = Scatola (Engine.Prefab ("massopasso"), new Vector3 (0, 50, 0), new Vector3 (200, 100, 100));
 		Scatola (new GameObject ("passaggio"), massopasso.transform.position, new Vector3 (1400, 100, 100), true, massopasso.transform).AddComponent<CreaAltroMasso> ();
 		GameObject coinMissile = Scatola (Engine.Prefab ("coinMissile"), Vector3.zero, new Vector3 (10, 10, 10), true);

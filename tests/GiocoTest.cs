@@ -43,13 +43,20 @@ public class GiocoTest {
 		Engine.Step ();
 	}
 
+	/// <summary>Steps until the condition holds, 10 game seconds at most.</summary>
+	static void Fino (Func<bool> condizione) {
+		for (int i = 0; i < 500 && !condizione (); i++) {
+			Engine.Step ();
+		}
+	}
+
 	static string Etichette => string.Join ("|", GUI.drawn);
 	static int Conta (string nome) => Engine.objects.Count (o => o.name == nome);
 	float Z => aereo.getTransform ().z;
 
 	/// <summary>Presses C (or V where C does nothing) until the spawner is in that scenario.</summary>
 	void Scenario (int scena) {
-		while (creatore.scena != scena) {
+		for (int i = 0; i < 100 && creatore.scena != scena; i++) {
 			Premi (creatore.scena == 6 ? KeyCode.V : KeyCode.C);
 		}
 	}
@@ -142,11 +149,10 @@ public class GiocoTest {
 		Assert.Contains ("Sfiorato! +100", Etichette);
 		Assert.StartsWith ("Punti: " + (int)(Z + 100), Etichette);
 		Avvia ();
+		hud.transform.parent = null; // the HUD goes on drawing while the crashed plane is inactive
 		creatore.poolOstBlocchi.usaObj (new Vector3 (5, 215, Z + 100));
 		Avanza (1);
 		Assert.True (aereo.colliso);
-		aereo.gameObject.SetActive (true);
-		Engine.Step ();
 		Assert.DoesNotContain ("Sfiorato", Etichette);
 	}
 
@@ -155,9 +161,7 @@ public class GiocoTest {
 		Avvia ();
 		ParticleSystem scintille = GameObject.Find ("sfioroParticle").GetComponent<ParticleSystem> ();
 		creatore.poolOstBlocchi.usaObj (new Vector3 (-20, 215, Z + 100));
-		while (Z < 95) {
-			Engine.Step ();
-		}
+		Fino (() => Z >= 95);
 		Assert.True (scintille.isPlaying);
 		Assert.Equal (-8.5f, scintille.transform.position.x, 3);
 		Avanza (0.5f);
@@ -167,9 +171,7 @@ public class GiocoTest {
 	void Schianto () {
 		Avvia (ostacoli: true);
 		creatore.poolOstBlocchi.usaObj (new Vector3 (0, 215, Z + 100));
-		while (aereo.gameObject.activeSelf) {
-			Engine.Step ();
-		}
+		Fino (() => !aereo.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -202,9 +204,7 @@ public class GiocoTest {
 	public void Creatore () {
 		Avvia (ostacoli: true);
 		GameObject.FindWithTag ("PlayerCollider").collider.enabled = false;
-		while (!Engine.Scene.Any (o => o.name == "ostacolo(Clone)")) {
-			Engine.Step ();
-		}
+		Fino (() => Engine.Scene.Any (o => o.name == "ostacolo(Clone)"));
 		Assert.InRange (Engine.Scene.First (o => o.name == "ostacolo(Clone)").transform.position.z - Z, 995, 1000);
 		Avanza (14.5f - Time.time + inizio);
 		Assert.DoesNotContain ("caricata scena", uscita.ToString ());
@@ -236,14 +236,17 @@ public class GiocoTest {
 		return UnityEngine.Object.Instantiate (creatore.drone, new Vector3 (x, 50, Z + 300), Quaternion.AngleAxis (angolo, Vector3.up)) as GameObject;
 	}
 
+	/// <summary>A drone ahead, facing the plane, until it fires.</summary>
+	GameObject DroneCheSpara () {
+		GameObject drone = Drone (0, 180);
+		Fino (() => hud.msgAlert [2] > 0);
+		return drone;
+	}
+
 	[Fact]
 	public void DroneSpara () {
-		GameObject drone = Drone (0, 180);
-		Engine.Step ();
-		Assert.Equal (1, hud.msgAlert [1]);
-		while (hud.msgAlert [2] == 0) {
-			Engine.Step ();
-		}
+		GameObject drone = DroneCheSpara ();
+		Assert.Equal (1, hud.msgAlert [2]);
 		Assert.Equal (0, hud.msgAlert [1]);
 		Assert.Contains ("Drone che spara!", Etichette);
 		// set in FixedUpdate, before physics moves the plane on
@@ -254,10 +257,7 @@ public class GiocoTest {
 
 	[Fact]
 	public void DroneColpito () {
-		GameObject drone = Drone (0, 180);
-		while (hud.msgAlert [2] == 0) {
-			Engine.Step ();
-		}
+		GameObject drone = DroneCheSpara ();
 		Avanza (0.5f);
 		Premi (KeyCode.Space);
 		Avanza (0.3f);
@@ -271,6 +271,8 @@ public class GiocoTest {
 	[Fact]
 	public void DroneNonTrova () {
 		GameObject drone = Drone (500, 0);
+		Engine.Step ();
+		Assert.Equal (1, hud.msgAlert [1]);
 		Avanza (9.9f);
 		Assert.True (drone);
 		Avanza (0.2f);
