@@ -82,6 +82,9 @@ public class GiocoTest {
 		Input.acceleration = new Vector3 (-0.5f, 0, 0);
 		Avanza (1);
 		Assert.Equal (0, aereo.getTransform ().x);
+		Input.BeginTouch ();
+		Engine.Step ();
+		Assert.Equal (10, aereo.getNumProiettili ());
 	}
 
 	[Fact]
@@ -95,7 +98,10 @@ public class GiocoTest {
 		Premi (KeyCode.Space);
 		Premi (KeyCode.A);
 		Assert.Equal (14, aereo.getNumProiettili ());
-		GameObject missile = Engine.objects.Single (o => o.name == "missile(Clone)");
+		Input.BeginTouch ();
+		Engine.Step ();
+		Assert.Equal (13, aereo.getNumProiettili ());
+		GameObject missile = Engine.objects.First (o => o.name == "missile(Clone)");
 		Assert.True (missile.rigidbody.velocity.z > 1000);
 		Avvia (missili: 15);
 		Assert.Equal (15, aereo.getNumProiettili ());
@@ -251,8 +257,11 @@ public class GiocoTest {
 		Assert.Contains ("Drone che spara!", Etichette);
 		// set in FixedUpdate, before physics moves the plane on
 		Assert.Equal (60, drone.transform.position.z - Z + aereo.rigidbody.velocity.z * Time.deltaTime, 1);
+		GameObject.FindWithTag ("PlayerCollider").collider.enabled = false; // the shots pass
 		Avanza (1.1f);
 		Assert.Equal (4, Conta ("missile(Clone)"));
+		Avanza (10);
+		Assert.True (drone);
 	}
 
 	[Fact]

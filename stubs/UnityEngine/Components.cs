@@ -9,7 +9,7 @@ namespace UnityEngine
 		public float fieldOfView = 60;
 	}
 
-	public enum RigidbodyConstraints { None = 0, FreezePositionY = 4 }
+	public enum RigidbodyConstraints { FreezePositionY = 4 }
 
 	public class Rigidbody : Component
 	{

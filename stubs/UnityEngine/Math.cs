@@ -27,7 +27,6 @@ namespace UnityEngine
 		public static Vector3 operator * (Vector3 a, float k) => new Vector3 (a.x * k, a.y * k, a.z * k);
 		public static Vector3 operator * (float k, Vector3 a) => a * k;
 		public static Vector3 operator / (Vector3 a, float k) => new Vector3 (a.x / k, a.y / k, a.z / k);
-		public override string ToString () => $"({x:F1}, {y:F1}, {z:F1})";
 	}
 
 	public struct Quaternion
