@@ -92,8 +92,7 @@ namespace UnityEngine
 
 		static void Broadcast (string method)
 		{
-			foreach (MonoBehaviour b in Behaviours ())
-				if (b.enabled && b.gameObject.activeInHierarchy) Call (b, method);
+			foreach (GameObject o in objects.ToList ()) Send (o, method);
 		}
 
 		/// <summary>Sends a message to the enabled behaviours of an active object.</summary>
