@@ -46,6 +46,7 @@ public static class Scena {
 		coinTurbo.AddComponent<ParticleSystem> ();
 		coinTurbo.AddComponent<AddTurbo> ();
 		GameObject drone = Scatola (Engine.Prefab ("drone"), Vector3.zero, new Vector3 (8, 3, 8));
+		drone.transform.rotation = Quaternion.AngleAxis (-90, Vector3.up); // it crosses the field, toward the center from the right
 		drone.AddComponent<Rigidbody> ().useGravity = false;
 		drone.AddComponent<LineRenderer> ();
 		drone.AddComponent<AudioSource> ();

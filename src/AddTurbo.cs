@@ -24,7 +24,7 @@ public class AddTurbo : MonoBehaviour {
 			partsys.startSpeed=100;
 			partsys.Emit(300);
 			Invoke ("preparaRiuso", 1);
-			preparaRiuso();
+			aggiunti = true;
 			
 		}
 	}

@@ -203,9 +203,8 @@ public class CreaOstacoli : MonoBehaviour {
 		Quaternion rot=drone.transform.rotation;
 		// Drones keep 300 units from each edge, so the spawner must be wider than 600.
 		posX=Random.Range (posCreaOstacoloMin+300, posCreaOstacoloMax-300);
-		if(posX < pCentraleCreaOstacolo){
-				drone.transform.Rotate(Vector3.up, -180);
-				rot=drone.transform.rotation;
+		if(posX < transform.position.x){
+				rot=drone.transform.rotation * Quaternion.AngleAxis(-180, Vector3.up);
 				}
 		Instantiate (drone, new Vector3 (posX, 50, transform.position.z), rot);
 	}

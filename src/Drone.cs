@@ -262,6 +262,7 @@ public class Drone : MonoBehaviour {
 	}
 
 	void distruggiDrone(){
+		CancelInvoke("distruggiDrone");
 		// The bonus is awarded only if the drone reached the firing phase; either way its own
 		// alert counter is decremented.
 		if(passatoASpara){

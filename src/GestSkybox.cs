@@ -17,11 +17,11 @@ public class GestSkybox : MonoBehaviour {
 	void Update () {
 		if (Input.GetKey(KeyCode.K) )
 		{
-			byte alpha;
-			// Alpha is read from the current colour value plus 0.01 and parsed into a byte while K
+			float alpha;
+			// Alpha is read from the current colour value plus 0.01 and parsed back while K
 			// is held.
-			byte.TryParse((skyboxAtt.color.a + 0.01f).ToString(), out alpha);
-			skyboxAtt.color = new Color32((byte)skyboxAtt.color.r,(byte)skyboxAtt.color.g,(byte)skyboxAtt.color.b,(byte)alpha);
+			float.TryParse((skyboxAtt.color.a + 0.01f).ToString(), out alpha);
+			skyboxAtt.color = new Color(skyboxAtt.color.r,skyboxAtt.color.g,skyboxAtt.color.b,alpha);
 		}
 	}
 }

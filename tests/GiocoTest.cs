@@ -136,8 +136,11 @@ public class GiocoTest {
 	[Fact]
 	public void GettoneTurbo () {
 		Avvia ();
-		creatore.poolGettoniTurbo.usaObj (new Vector3 (0, 12, Z + 100));
-		Avanza (1.5f);
+		GameObject gettone = creatore.poolGettoniTurbo.usaObj (new Vector3 (0, 12, Z + 100));
+		Fino (() => aereo.durataTurbo > 0);
+		Assert.True (gettone.activeSelf && gettone.GetComponent<ParticleSystem> ().startSpeed == 100); // the burst goes on
+		Avanza (1.1f);
+		Assert.False (gettone.activeSelf);
 		Camera camera = hud.GetComponent<Camera> ();
 		Assert.InRange (aereo.durataTurbo - Time.time, 2.5f, 8.5f);
 		Assert.True (aereo.velocitaApplicata > 700 && camera.fieldOfView > 105);
@@ -209,6 +212,10 @@ public class GiocoTest {
 	[Fact]
 	public void Creatore () {
 		Avvia (ostacoli: true);
+		for (int i = 0; i < 6; i++) {
+			creatore.gameObject.SendMessage ("creaDrone");
+		}
+		Assert.All (Engine.objects.Where (o => o.name == "drone(Clone)"), d => Assert.True ((d.transform.position.x - creatore.transform.position.x) * d.transform.forward.x < 0));
 		GameObject.FindWithTag ("PlayerCollider").collider.enabled = false;
 		Fino (() => Engine.Scene.Any (o => o.name == "ostacolo(Clone)"));
 		Assert.InRange (Engine.Scene.First (o => o.name == "ostacolo(Clone)").transform.position.z - Z, 995, 1000);
@@ -309,9 +316,12 @@ public class GiocoTest {
 		Avvia ();
 		Assert.Matches ("^\\[audio\\] musica[1-4]$", uscita.ToString ().Split ('\n') [0].Trim ());
 		Assert.Null (hud.GetComponent<GestMusica> ().audioClip);
-		Color prima = RenderSettings.skybox.color;
+		RenderSettings.skybox.color = new Color (0.2f, 0.4f, 0.6f, 0.5f);
 		Premi (KeyCode.K);
-		Assert.NotEqual (prima, RenderSettings.skybox.color);
+		Premi (KeyCode.K);
+		Color colore = RenderSettings.skybox.color;
+		Assert.Equal (new [] { 0.2f, 0.4f, 0.6f }, new [] { colore.r, colore.g, colore.b });
+		Assert.Equal (0.52f, colore.a, 3);
 		GameObject.Find ("ClickEventReicever").SendMessage ("OnClick");
 		Assert.Contains ("Hai cliccato!", uscita.ToString ());
 	}

@@ -112,7 +112,6 @@ namespace UnityEngine
 		public Vector3 TransformDirection (Vector3 direction) => rotation * direction;
 		public Vector3 TransformDirection (float x, float y, float z) => rotation * new Vector3 (x, y, z);
 		public Vector3 TransformPoint (float x, float y, float z) => position + rotation * new Vector3 (x, y, z);
-		public void Rotate (Vector3 axis, float angle) => rotation = rotation * Quaternion.AngleAxis (angle, axis);
 
 		public void LookAt (Transform target)
 		{
