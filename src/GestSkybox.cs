@@ -17,10 +17,8 @@ public class GestSkybox : MonoBehaviour {
 	void Update () {
 		if (Input.GetKey(KeyCode.K) )
 		{
-			float alpha;
-			// Alpha is read from the current colour value plus 0.01 and parsed back while K
-			// is held.
-			float.TryParse((skyboxAtt.color.a + 0.01f).ToString(), out alpha);
+			// Alpha rises by 0.01 a frame while K is held.
+			float alpha = skyboxAtt.color.a + 0.01f;
 			skyboxAtt.color = new Color(skyboxAtt.color.r,skyboxAtt.color.g,skyboxAtt.color.b,alpha);
 		}
 	}
