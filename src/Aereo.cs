@@ -259,7 +259,7 @@ public class Aereo : MonoBehaviour {
 		
 		}
 
-	public Vector3 getTransform(){
+	public Vector3 getPosizione(){
 				return transform.position;
 		}
 

@@ -16,7 +16,7 @@ public class HUD : MonoBehaviour {
 
 	void Start () {
 		aereo = GameObject.FindGameObjectWithTag ("Player").GetComponent<Aereo> ();
-		zPartenza = aereo.getTransform ().z;
+		zPartenza = aereo.getPosizione ().z;
 	}
 
 	public void bonusMissili (int quanti) {
@@ -43,7 +43,7 @@ public class HUD : MonoBehaviour {
 	}
 
 	void OnGUI () {
-		GUI.Label (new Rect (10, 10, 200, 20), "Punti: " + (int)(aereo.getTransform ().z - zPartenza + puntiBonus));
+		GUI.Label (new Rect (10, 10, 200, 20), "Punti: " + (int)(aereo.getPosizione ().z - zPartenza + puntiBonus));
 		GUI.Label (new Rect (10, 30, 200, 20), "Missili: " + aereo.getNumProiettili ());
 		GUI.Label (new Rect (10, 50, 200, 20), "Velocita: " + (int)DataStaticSession.aereoVelocita);
 		if (Time.time < fineMessaggio) {

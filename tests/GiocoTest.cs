@@ -52,7 +52,7 @@ public class GiocoTest {
 
 	static string Etichette => string.Join ("|", GUI.drawn);
 	static int Conta (string nome) => Engine.objects.Count (o => o.name == nome);
-	float Z => aereo.getTransform ().z;
+	float Z => aereo.getPosizione ().z;
 
 	/// <summary>Presses C (or V where C does nothing) until the spawner is in that scenario.</summary>
 	void Scenario (int scena) {
@@ -70,18 +70,18 @@ public class GiocoTest {
 		Assert.InRange (Z, 500, 506);
 		Input.SetAxis ("Horizontal", 1);
 		Avanza (1);
-		Assert.True (aereo.getTransform ().x > 150);
+		Assert.True (aereo.getPosizione ().x > 150);
 		Assert.Equal (-0.33f, aereo.transform.rotation.z, 2);
-		Assert.Equal (12, aereo.getTransform ().y, 3);
+		Assert.Equal (12, aereo.getPosizione ().y, 3);
 		Input.SetAxis ("Horizontal", 0);
 		Input.acceleration = new Vector3 (-0.5f, 0, 0);
-		float x = aereo.getTransform ().x;
+		float x = aereo.getPosizione ().x;
 		Avanza (1);
-		Assert.True (aereo.getTransform ().x < x - 150);
+		Assert.True (aereo.getPosizione ().x < x - 150);
 		Avvia (accellTasti: 1);
 		Input.acceleration = new Vector3 (-0.5f, 0, 0);
 		Avanza (1);
-		Assert.Equal (0, aereo.getTransform ().x);
+		Assert.Equal (0, aereo.getPosizione ().x);
 		Input.BeginTouch ();
 		Engine.Step ();
 		Assert.Equal (10, aereo.getNumProiettili ());
