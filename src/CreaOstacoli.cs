@@ -18,7 +18,7 @@ public class CreaOstacoli : MonoBehaviour {
 
 	private float posCreaOstacoloMin;
 	private float posCreaOstacoloMax;
-	private float pCentraleCreaOstacolo;
+	private float mezzaLarghezzaCreaOstacolo;
 	private float timeElapsed;
 	public PoolObject poolOstBlocchi;
 	public PoolObject poolGettoniMissile;
@@ -43,7 +43,7 @@ public class CreaOstacoli : MonoBehaviour {
 		aereo = GameObject.FindGameObjectWithTag ("Player").GetComponent<Aereo> ();
 		hudInfo = GameObject.FindGameObjectWithTag ("MainCamera").GetComponent<HUD> ();
 		// Half the spawner width; spawn X ranges over its center plus or minus this value.
-		pCentraleCreaOstacolo = transform.localScale.x/2;
+		mezzaLarghezzaCreaOstacolo = transform.localScale.x/2;
 
 		poolOstBlocchi=gameObject.AddComponent<PoolObject> ();
 		// Blocks are pooled because they spawn almost every interval.
@@ -62,8 +62,8 @@ public class CreaOstacoli : MonoBehaviour {
 
 	void Update () {
 				transform.position = new Vector3 (posAereo.position.x, posAereo.position.y, posAereo.position.z + 1000); //crea centralmente
-		posCreaOstacoloMin= transform.position.x - pCentraleCreaOstacolo;
-				posCreaOstacoloMax = transform.position.x + pCentraleCreaOstacolo;
+		posCreaOstacoloMin= transform.position.x - mezzaLarghezzaCreaOstacolo;
+				posCreaOstacoloMax = transform.position.x + mezzaLarghezzaCreaOstacolo;
 		///PER DEBUG! INIZIO
 		if (Input.GetKeyDown (KeyCode.C) && scena != 6) {
 			durataScena = 0;
