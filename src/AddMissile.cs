@@ -18,9 +18,9 @@ public class AddMissile : MonoBehaviour {
 	void OnTriggerEnter(Collider collision){
 		if (collision.gameObject.tag == "PlayerCollider" && aggiunti == false){
 			// Random.Range with ints excludes the upper bound, so a pickup grants 1 to 7 missiles.
-			int nL=Random.Range(1,8);
-			collision.gameObject.transform.parent.parent.GetComponent<Aereo>().preparaMissili(nL);
-			hud.bonusMissili(nL);
+			int nMissili=Random.Range(1,8);
+			collision.gameObject.transform.parent.parent.GetComponent<Aereo>().preparaMissili(nMissili);
+			hud.bonusMissili(nMissili);
 			partsys.startSpeed=100;
 			partsys.Emit(300);
 			// Setting aggiunti blocks a second grant from repeated trigger contacts until the
