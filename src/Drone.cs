@@ -209,7 +209,7 @@ public class Drone : MonoBehaviour {
 			posSpari[3] = new Vector3(posBraccioSx.x, transform.position.y - 1.2f, transform.position.z - 8f);
 
 			if(spara.numProiettili > 0){
-				for(int i = 0; i < 4; i ++){
+				for(int i = 0; i < posSpari.Length; i ++){
 					spara.fire(45000, posSpari[i], transform.forward);	
 				}
 
